@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LineColorManager : MonoBehaviour
+{
+    public Gradient[] gradients;
+    public LineColor[] lines;
+}
