@@ -99,8 +99,8 @@ public class GameManager : MonoBehaviour
             Adcontroller.instance.ShowVideoOrInterstitialAD();
         }
 
-        UIManager.instance.ShowWonPanel(currentLevel);
-        PlayerPrefs.SetInt("Last Level", currentLevel + 1);
+        playerLost = true;
+        UIManager.instance.ShowLostPanel();
     }
 
     public void StartGame()
