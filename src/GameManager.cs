@@ -96,7 +96,6 @@ public class GameManager : MonoBehaviour
     {
         if (Adcontroller.instance != null) {
             Adcontroller.instance.ShowVideoOrInterstitialAD();
-            Adcontroller.instance.ShowVideoOrInterstitialAD();
         }
 
         playerLost = true;

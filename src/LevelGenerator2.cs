@@ -22,7 +22,7 @@ public class LevelGenerator2 : MonoBehaviour
     {
         int lastLevel = PlayerPrefs.GetInt("Last Level", 1);
 
-        if (lastLevel < 2500)
+        if (lastLevel < 500)
         {
             levelLength = (int)(-Mathf.Pow(((lastLevel - 500f) / 50f), 2) + 500);
         }

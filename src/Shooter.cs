@@ -27,7 +27,7 @@ public class Shooter : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            RaycastHit2D hit = Physics2D.Raycast(transform.position, mousePos, Mathf.Infinity, splatterLayer);
+            RaycastHit2D hit = Physics2D.Raycast(transform.position, mousePos - (Vector2)transform.position, Mathf.Infinity, splatterLayer);
             if (hit)
             {
                 Instantiate(splatter, hit.point, Quaternion.identity);

@@ -30,7 +30,10 @@ public record struct Vector3(float x, float y, float z)
     }
 }
 
-public record struct Vector2(float x, float y);
+public record struct Vector2(float x, float y)
+{
+    public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+}
 
 public record struct Quaternion(float x, float y, float z, float w)
 {

@@ -254,10 +254,10 @@ public class GameTests : Test
     }
 
     [Fact]
-    public void LevelLengthStopsGrowingFromLevel2500()
+    public void LevelLengthStopsGrowingFromLevel500()
     {
         StartGame();
-        PlayerPrefs.SetInt("Last Level", 2500);
+        PlayerPrefs.SetInt("Last Level", 2000);
         Object.FindObjectOfType<LevelGenerator2>().GenerateLevel();
         Assert.Equal(500, Object.FindObjectOfType<LevelGenerator2>().levelLength);
     }

@@ -135,6 +135,7 @@ public class PartTests : Test
     public void ShooterAimsAtTheMouseAndAClickSplattersWhereTheRayHits()
     {
         Shooter shooter = Splatters<Shooter>();
+        shooter.transform.position = Vector3.up;
         Click(500, 0);
         Assert.Equal(5, shooter.GetComponent<LineRenderer>().GetPosition(1).x);
         Assert.Equal(4.5f, Object.FindObjectOfType<Splatter>().transform.position.x, 4);
