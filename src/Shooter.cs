@@ -21,7 +21,7 @@ public class Shooter : MonoBehaviour
 
     void AimAndFire()
     {
-        Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         lineRenderer.SetPosition(1, mousePos);
 
