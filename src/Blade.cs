@@ -41,7 +41,7 @@ public class Blade : MonoBehaviour
         if (other.tag == "Cutable")
         {
             ScoreScript.scoreValue += 1;
-            other.transform.parent.GetComponent<Line>().Breake(cutForce, forcePoint.position);
+            other.transform.parent.GetComponent<Line>().Break(cutForce, forcePoint.position);
             if (PlayerPrefs.GetInt("Vibration", 1) == 1)
             {
                 Vibration.Vibrate(10);
@@ -53,7 +53,7 @@ public class Blade : MonoBehaviour
         {
             if (bonus)
             {
-                other.transform.parent.GetComponent<Line>().Breake(cutForce, forcePoint.position);
+                other.transform.parent.GetComponent<Line>().Break(cutForce, forcePoint.position);
 
                 if (PlayerPrefs.GetInt("Vibration", 1) == 1)
                 {

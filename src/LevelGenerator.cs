@@ -10,7 +10,7 @@ public class LevelGenerator : MonoBehaviour
     [HideInInspector]
     public int levelLength = 3;
     bool randomMesh = true;
-    int blockHeigth = 8;
+    int blockHeight = 8;
     float rotationOffset = -60f;
 
     [Header("Block Prefabs")]
@@ -69,7 +69,7 @@ public class LevelGenerator : MonoBehaviour
         for (int i = 0; i < levelLength; i++)
         {
             int blockType = Random.Range(0, blocks.Length);
-            GameObject block = Instantiate(blocks[blockType], Vector3.up * i * blockHeigth, Quaternion.Euler(Vector3.up * i * rotationOffset));
+            GameObject block = Instantiate(blocks[blockType], Vector3.up * i * blockHeight, Quaternion.Euler(Vector3.up * i * rotationOffset));
             block.transform.SetParent(level.transform);
             block.GetComponent<Block>().ChangeMesh(meshType);
             allBlocks.Add(block);
@@ -77,7 +77,7 @@ public class LevelGenerator : MonoBehaviour
 
         }
 
-        GameObject start = Instantiate(startPrefab, Vector3.up * levelLength * blockHeigth, Quaternion.Euler(Vector3.up * levelLength * rotationOffset));
+        GameObject start = Instantiate(startPrefab, Vector3.up * levelLength * blockHeight, Quaternion.Euler(Vector3.up * levelLength * rotationOffset));
         start.transform.SetParent(level.transform);
 
         GameObject pillar = Instantiate(pillarPrefab, Vector3.zero, Quaternion.identity);

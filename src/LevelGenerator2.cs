@@ -5,7 +5,7 @@ using System;
 public class LevelGenerator2 : MonoBehaviour
 {
     public int levelLength = 3;
-    int blockHeigth = 8;
+    int blockHeight = 8;
     float rotationOffset = -60f;
 
     [Header("Block Prefabs")]
@@ -63,13 +63,13 @@ public class LevelGenerator2 : MonoBehaviour
         for (int i = 0; i < levelLength; i++)
         {
             int blockId = UnityEngine.Random.Range(0, blockTypes[blockTypeId].blocks.Length);
-            GameObject block = Instantiate(blockTypes[blockTypeId].blocks[blockId], Vector3.up * i * blockHeigth, Quaternion.Euler(Vector3.up * i * rotationOffset));
+            GameObject block = Instantiate(blockTypes[blockTypeId].blocks[blockId], Vector3.up * i * blockHeight, Quaternion.Euler(Vector3.up * i * rotationOffset));
             block.transform.SetParent(level.transform);
             allBlocks.Add(block);
         }
 
 
-        GameObject start = Instantiate(startPrefab, Vector3.up * levelLength * blockHeigth, Quaternion.Euler(Vector3.up * levelLength * rotationOffset));
+        GameObject start = Instantiate(startPrefab, Vector3.up * levelLength * blockHeight, Quaternion.Euler(Vector3.up * levelLength * rotationOffset));
         start.transform.SetParent(level.transform);
 
         GameObject pillar = Instantiate(pillarPrefab, Vector3.zero, Quaternion.identity);

@@ -13,7 +13,7 @@ public class Line : MonoBehaviour
         }
     }
 
-    public void Breake(float cutForce, Vector3 colPoint)
+    public void Break(float cutForce, Vector3 colPoint)
     {
         foreach (Collider c in colliders)
         {
